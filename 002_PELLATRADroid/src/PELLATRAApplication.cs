@@ -1,6 +1,5 @@
 using System;
 
-using Logger = PELLATRA.Droid.ATIAppLog;
 
 using Acr.DeviceInfo;
 using Android.Content;
@@ -10,16 +9,10 @@ using Android.App;
 using PELLATRA.Core.ViewModels;
 using MvvmCross.Droid.Views;
 using PELLATRA.Core.Services;
-using PELLATRA.Core.Helper;
 using System.Diagnostics;
-using PELLATRA.Core.Exceptions;
-using PELLATRA.Core.Models;
 using Plugin.CurrentActivity;
 using Plugin.Fingerprint;
 using PELLATRA.Droid.Dialogs;
-using PELLATRA.Droid.Helpers;
-using Plugin.Settings.Abstractions;
-using Plugin.Settings;
 using System.Security.Cryptography;
 
 namespace PELLATRA.Droid
