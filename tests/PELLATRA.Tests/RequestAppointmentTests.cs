@@ -21,8 +21,10 @@ namespace PELLATRA.Tests
 {
     public class RequestAppointmentTests
     {
+        record Submitted(RequestAppointmentViewModel ViewModel, Activity Screen, string Shown);
+
         /// <summary>Starts the app as the example does, fills the form on the request screen and presses Submit.</summary>
-        static (RequestAppointmentViewModel viewModel, Activity screen, string shown) Submit(string apiUrl)
+        static Submitted Submit(string apiUrl)
         {
             Settings.ApiUrl = apiUrl;
             var output = new StringWriter();
@@ -50,7 +52,7 @@ namespace PELLATRA.Tests
             {
                 Console.SetOut(console);
             }
-            return (viewModel, screen, output.ToString());
+            return new Submitted(viewModel, screen, output.ToString());
         }
 
         static void Fill(RequestAppointmentViewModel viewModel)
@@ -63,14 +65,15 @@ namespace PELLATRA.Tests
             viewModel.Message = "Checkup, please";
         }
 
-        static async Task<string> StartBackend(Func<string, Task> use)
+        /// <summary>Runs <paramref name="use"/> against the backend stand-in on a free loopback port; returns its address.</summary>
+        static async Task<string> WithBackend(Action<string> use)
         {
             var backend = Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
             await backend.StartAsync();
             var url = backend.Urls.First();
             try
             {
-                await use(url);
+                use(url);
             }
             finally
             {
@@ -83,29 +86,30 @@ namespace PELLATRA.Tests
         public async Task SubmittedRequestReachesTheBackendAndClosesTheScreen()
         {
             Program.Requests.Clear();
-            var result = default((RequestAppointmentViewModel viewModel, Activity screen, string shown));
-            await StartBackend(url => Task.Run(() => result = Submit(url)));
+            Submitted submitted = null;
+            await WithBackend(url => submitted = Submit(url));
 
             var request = Assert.Single(Program.Requests);
             Assert.Equal(("Downtown Clinic", "Jane", "Doe", new DateTime(1980, 4, 2), "555-0100", "12345", "Checkup, please"),
                 (request.ClinicName, request.FirstName, request.LastName, request.DateOfBirth, request.PhoneNumber, request.ZipCode, request.Message));
-            Assert.Contains("Alert: Request sent\n  Thank you. The clinic has received your appointment request and will contact you soon.\n  [OK]", result.shown);
-            Assert.True(result.screen.IsFinishing);
+            Assert.Contains("Alert: Request sent\n  Thank you. The clinic has received your appointment request and will contact you soon.\n  [OK]", submitted.Shown);
+            Assert.True(submitted.Screen.IsFinishing);
         }
 
         [Fact]
         public async Task FailedRequestShowsNothingAndKeepsTheScreenOpen()
         {
-            var url = await StartBackend(url => Task.Run(() => AssertFailed(Submit(url + "missing/"))));
+            // An error status, then a backend that can't be reached.
+            var url = await WithBackend(url => AssertFailed(Submit(url + "missing/")));
             AssertFailed(Submit(url));
         }
 
-        static void AssertFailed((RequestAppointmentViewModel viewModel, Activity screen, string shown) result)
+        static void AssertFailed(Submitted submitted)
         {
-            Assert.DoesNotContain("Alert:", result.shown);
-            Assert.False(result.screen.IsFinishing);
-            Assert.False(result.viewModel.IsBusy);
-            Assert.Equal("Jane", result.viewModel.FirstName);
+            Assert.DoesNotContain("Alert:", submitted.Shown);
+            Assert.False(submitted.Screen.IsFinishing);
+            Assert.False(submitted.ViewModel.IsBusy);
+            Assert.Equal("Jane", submitted.ViewModel.FirstName);
         }
 
         [Fact]
