@@ -100,7 +100,7 @@ namespace PELLATRA.Tests
         public async Task FailedRequestShowsNothingAndKeepsTheScreenOpen()
         {
             // An error status, then a backend that can't be reached.
-            var url = await WithBackend(url => AssertFailed(Submit(url + "missing/")));
+            var url = await WithBackend(url => AssertFailed(Submit(url + "/missing/")));
             AssertFailed(Submit(url));
         }
 
