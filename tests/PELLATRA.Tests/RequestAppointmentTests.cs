@@ -99,8 +99,8 @@ namespace PELLATRA.Tests
         [Fact]
         public async Task FailedRequestShowsNothingAndKeepsTheScreenOpen()
         {
-            // An error status, then a backend that can't be reached.
-            var url = await WithBackend(url => AssertFailed(Submit(url + "/missing/")));
+            // An error status (the path of the backend's address is kept), then a backend that can't be reached.
+            var url = await WithBackend(url => AssertFailed(Submit(url + "/missing")));
             AssertFailed(Submit(url));
         }
 

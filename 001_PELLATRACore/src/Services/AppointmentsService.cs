@@ -18,7 +18,7 @@ namespace PELLATRA.Core.Services
 		{
 			try
 			{
-				var response = await _client.PostAsJsonAsync (new Uri (new Uri (Settings.ApiUrl), "appointments"), request);
+				var response = await _client.PostAsJsonAsync (new Uri (Settings.ApiUrl.TrimEnd ('/') + "/appointments"), request);
 				return response.IsSuccessStatusCode;
 			}
 			catch (Exception)
