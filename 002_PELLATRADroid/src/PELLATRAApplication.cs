@@ -1,6 +1,5 @@
 using System;
 
-
 using Acr.DeviceInfo;
 using Android.Content;
 using Android.OS;
@@ -9,11 +8,9 @@ using Android.App;
 using PELLATRA.Core.ViewModels;
 using MvvmCross.Droid.Views;
 using PELLATRA.Core.Services;
-using System.Diagnostics;
 using Plugin.CurrentActivity;
 using Plugin.Fingerprint;
 using PELLATRA.Droid.Dialogs;
-using System.Security.Cryptography;
 
 namespace PELLATRA.Droid
 {
